@@ -11,6 +11,12 @@ namespace BelneLia.AUCMDispatch
     public interface IForecastFunctions
     {
         /// <summary>
+        /// Creates the forecast functions for the given product version
+        /// </summary>
+        /// <param name="ProductVersion">Product version</param>
+        void SetProductVersion(string ProductVersion);
+
+        /// <summary>
         /// This method calculates the forecast totals for the contracts
         /// </summary>
         /// <returns> The XML result  </returns>	
