@@ -177,7 +177,7 @@ namespace BelneLia.AUCMDispatch
             }
             set
             {
-                this.List[index] = (ContractLimit)value;
+                this.List[index] = value;
             }
         }
     }
